@@ -360,6 +360,7 @@ public class GameMenusController : MonoBehaviour
     {
         ResetWeaponsVal();
         Time.timeScale = 1;
+        GameManager.Instance.gameStarted = true;
         GameManager.Instance.gameMenusController.ShowControlsGUI();
         GameManager.Instance.playerController.startTimer();
     }

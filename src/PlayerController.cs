@@ -1192,7 +1192,7 @@ public class PlayerController : MonoBehaviour {
             "time", 1f,
             "easetype", iTween.EaseType.linear,
             "oncomplete", "LevelFinished",
-            "oncompleteparams", false
+            "oncompleteparams", GameManager.Instance.CurrentLevel == StaticStrings.LevelsCount
             ));
     }
 
