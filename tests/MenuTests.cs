@@ -36,9 +36,11 @@ public class MenuTests
         Assert.True(s.Menus.PauseGUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Assert.True(s.Music.musicSource.mute);
-        // Input is ignored while paused.
+        // Input is ignored and the timer stands still while paused.
+        float timeLeft = s.Menus.TimeFrontImg.GetComponent<Image>().fillAmount;
         Engine.Press(KeyCode.RightArrow);
-        Engine.Frames(5);
+        Engine.Frames(60);
+        Assert.Equal(timeLeft, s.Menus.TimeFrontImg.GetComponent<Image>().fillAmount);
         s.Menus.ResumeGame();
         Engine.Frames(5);
         Assert.Equal(3f, s.Player.transform.position.x);
