@@ -25,7 +25,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
         private static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
-        private static readonly Dictionary<string, MethodInfo[]> methods = new Dictionary<string, MethodInfo[]>();
+        private static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
         private static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         private static readonly HashSet<KeyCode> released = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> keysDown = new HashSet<KeyCode>();
@@ -264,33 +264,21 @@ namespace UnityEngine
         internal static void Call(MonoBehaviour mb, string name, object value, bool withValue)
         {
             Type type = mb.GetType();
-            string key = type.FullName + "." + name;
-            if (!methods.TryGetValue(key, out MethodInfo[] found))
+            string key = type.FullName + "." + name + (withValue ? "(value)" : "()");
+            if (!methods.TryGetValue(key, out MethodInfo method))
             {
-                List<MethodInfo> list = new List<MethodInfo>();
-                for (Type t = type; t != null; t = t.BaseType)
-                {
-                    foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    {
-                        if (m.Name == name)
-                        {
-                            list.Add(m);
-                        }
-                    }
-                }
-                found = list.ToArray();
-                methods[key] = found;
+                method = FindMethod(type, name, withValue ? 1 : 0) ?? FindMethod(type, name, 0);
+                methods[key] = method;
             }
-            MethodInfo method = Array.Find(found, m => m.GetParameters().Length == (withValue ? 1 : 0))
-                ?? Array.Find(found, m => m.GetParameters().Length == 0);
             if (method == null)
             {
                 return;
             }
             object[] args = null;
-            if (method.GetParameters().Length == 1)
+            ParameterInfo[] parameters = method.GetParameters();
+            if (parameters.Length == 1)
             {
-                Type parameter = method.GetParameters()[0].ParameterType;
+                Type parameter = parameters[0].ParameterType;
                 args = new[] { value is IConvertible && !parameter.IsInstanceOfType(value) ? Convert.ChangeType(value, parameter) : value };
             }
             try
@@ -301,6 +289,24 @@ namespace UnityEngine
             {
                 Log(e.InnerException);
             }
+        }
+
+        /// <summary>
+        /// The method of that name and parameter count, private ones and base classes' too.
+        /// </summary>
+        private static MethodInfo FindMethod(Type type, string name, int parameterCount)
+        {
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (m.Name == name && m.GetParameters().Length == parameterCount)
+                    {
+                        return m;
+                    }
+                }
+            }
+            return null;
         }
 
         private static void Log(Exception e)
