@@ -84,6 +84,7 @@ public class GameMenusController : MonoBehaviour
         Time.timeScale = 1f; 
         MainGUI.SetActive(false);
         GetReadyGUI.SetActive(true);
+        GameManager.Instance.gameStarted = false;
         GameManager.Instance.GameGUICanvas = MainGUI;
         LoadingGUI.SetActive(true);
         StoreGUI.SetActive(false);

@@ -57,9 +57,12 @@ public class GameMusicManager : MonoBehaviour
         musicSource.mute = mute;
     }
 
+    /// <summary>
+    /// The level's music: while the star clip plays, the music that the star interrupted.
+    /// </summary>
     public AudioClip GetAudioClip()
     {
-        return musicSource.clip;
+        return musicSource.clip == starClip ? clipBeforeStar : musicSource.clip;
     }
 
     public void PlayMainClip()

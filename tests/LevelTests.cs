@@ -163,6 +163,8 @@ public class LevelTests
         s.Player.transform.position = new Vector3(50f, GameScene.GroundY, 0f);
         Engine.Frame();
         s.Music.PlayWaterMusic();
+        // Touched under the star: the checkpoint keeps the music that the star interrupted.
+        s.Touch(s.Shield);
         s.Touch(s.Checkpoint);
         float boundsMin = GameManager.Instance.mapBoundsMin;
         Assert.Equal(1, PlayerPrefs.GetInt(StaticStrings.PrefsCoins));
@@ -175,10 +177,14 @@ public class LevelTests
         Engine.Frames(2);
         s = GameScene.Current;
         Assert.Equal(new Vector3(50f, GameScene.GroundY, 0f), s.Player.transform.position);
-        Assert.Equal(50, GameManager.Instance.score);
+        Assert.Equal(300, GameManager.Instance.score);
         Assert.Equal(1, GameManager.Instance.coins);
         Assert.Equal(boundsMin, GameManager.Instance.mapBoundsMin);
-        Assert.Equal("water", s.Music.GetAudioClip().name);
+        Assert.Equal("water", s.Music.musicSource.clip.name);
+        // On the Get Ready panel the game has not started: going to the background does not pause.
+        s.Menus.gameObject.SendMessage("OnApplicationPause", true);
+        Assert.False(s.Menus.PauseGUI.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
         Assert.Equal(0, Engine.Exceptions);
     }
 

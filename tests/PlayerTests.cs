@@ -140,13 +140,13 @@ public class PlayerTests
         // The star protects from the trap until the star music has played.
         s.Touch(s.Shield);
         s.Touch(s.Trap);
-        Assert.Same(s.Music.starClip, s.Music.GetAudioClip());
+        Assert.Same(s.Music.starClip, s.Music.musicSource.clip);
         Play.Seconds(0.1f);
         Assert.NotEqual(Color.white, s.Player.transform.Find("Sprite").GetComponent<SpriteRenderer>().color);
         Play.Seconds(9.8f);
         Assert.Equal(3, s.Controller.GetLifesCount());
         Play.Seconds(0.2f);
-        Assert.Same(s.Music.mainClip, s.Music.GetAudioClip());
+        Assert.Same(s.Music.mainClip, s.Music.musicSource.clip);
         Assert.Equal(1f, s.Player.transform.Find("Sprite").GetComponent<SpriteRenderer>().color.g);
         Assert.Equal(1, s.Controller.GetLifesCount());
         Assert.Equal(0, Engine.Exceptions);
