@@ -117,7 +117,7 @@ public class iTween : MonoBehaviour
     {
         begun = true;
         fromPosition = transform.position;
-        toPosition = new Vector3(Number("x", fromPosition.x), Number("y", fromPosition.y), fromPosition.z);
+        toPosition = new Vector3(fromPosition.x, Number("y", fromPosition.y), fromPosition.z);
         renderers = gameObject.GetComponentsInChildren<SpriteRenderer>();
         fromColors = Array.ConvertAll(renderers, r => r.color);
     }

@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public enum ForceMode2D
     {
-        Force,
         Impulse
     }
 
@@ -23,16 +22,15 @@ namespace UnityEngine
 
         public bool isKinematic
         {
-            get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         }
 
         /// <summary>
-        /// The mass is 1: an impulse adds the force to the velocity, a force adds it over the frame.
+        /// The mass is 1: an impulse adds the force to the velocity.
         /// </summary>
         public void AddForce(Vector2 force, ForceMode2D mode)
         {
-            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
+            velocity += force;
         }
     }
 
@@ -57,7 +55,7 @@ namespace UnityEngine
             this.collider = collider;
         }
 
-        public Collider2D collider { get; private set; }
+        private Collider2D collider;
 
         public GameObject gameObject
         {

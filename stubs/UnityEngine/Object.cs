@@ -41,11 +41,6 @@ namespace UnityEngine
             return base.GetHashCode();
         }
 
-        public static implicit operator bool(Object o)
-        {
-            return o != null;
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return Engine.Clone(original, null);
@@ -89,12 +84,6 @@ namespace UnityEngine
         public Transform transform
         {
             get { return gameObject.transform; }
-        }
-
-        public string tag
-        {
-            get { return gameObject.tag; }
-            set { gameObject.tag = value; }
         }
 
         public override string name
@@ -296,7 +285,6 @@ namespace UnityEngine
         public Transform parent
         {
             get { return parentTransform; }
-            set { SetParent(value); }
         }
 
         public Transform root
