@@ -195,7 +195,11 @@ public class BulletController : MonoBehaviour
     }
     public void StopBoomvelocity()
     {
-
+        // A bomb is stopped once: the timed call and a later contact schedule no second explosion.
+        if (ForceBoomMovementstop)
+        {
+            return;
+        }
         ForceBoomMovementstop = true;
 
         rigid.velocity = new Vector2(0f, 0f);

@@ -172,9 +172,10 @@ public class PlayerController : MonoBehaviour {
         rigid = GetComponent<Rigidbody2D>();
         coll = GetComponent<BoxCollider2D>();
 
-        // This overrides the checkpointMovementVelocity restored above, so every restart begins at
-        // slow walking speed even if the checkpoint was taken while swimming.
-        moveVelocity = moveVelocitySlow;
+        // This overrides the checkpointMovementVelocity restored above, so every restart on land
+        // begins at slow walking speed; a checkpoint taken while swimming keeps its swimming speed.
+        if (!isSwimming)
+            moveVelocity = moveVelocitySlow;
         animationSpeed = animationSpeedSlow;
 
         cameraCollider = Instantiate(cameraColliderPrefab);
@@ -681,7 +682,7 @@ public class PlayerController : MonoBehaviour {
 
     public void CancelRunFast()
     {
-        if (!growingUp)
+        if (!isSwimming && !growingUp)
         {
             animationSpeed = animationSpeedSlow;
             moveVelocity = moveVelocitySlow;
@@ -1670,7 +1671,7 @@ public class PlayerController : MonoBehaviour {
                                 {
                                     JumpEnemy();
                                     enemy.DecreaseLife();
-                                } else
+                                } else if (!isProtected)
                                 {
                                     if (enemy.decreaseLifeWhenCollidedWithPlayer)
                                     {

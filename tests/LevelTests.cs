@@ -34,8 +34,20 @@ public class LevelTests
         Assert.True(shot.isDead());
         Assert.False(bullet.GetComponent<BulletController>().isActive);
 
+        // A big player hit from the side shrinks and, while protected, can land on an enemy that
+        // stomping does not kill; once protection ends the next touch kills.
+        s.Controller.IncreaseLifeTo(2);
+        Play.Seconds(0.5f);
         s.Land();
         s.Player.transform.position = side.transform.position + new Vector3(-0.9f, 0f, 0f);
+        s.Touch(side.gameObject);
+        Assert.Equal(1, s.Controller.GetLifesCount());
+        Play.Seconds(0.5f);
+        side.isKillableByStomp = false;
+        FallOnto(s, side);
+        Assert.False(s.Controller.GetDead());
+        Play.Seconds(1.5f);
+        s.Land();
         s.Touch(side.gameObject);
         Assert.False(side.isDead());
         Assert.True(s.Controller.GetDead());
@@ -114,7 +126,17 @@ public class LevelTests
         Assert.Equal("jumpWater", s.Music.soundsSource.lastPlayed.name);
         Assert.NotNull(GameObject.Find("Bubble(Clone)"));
 
+        // Run does not speed up swimming, and letting go of it keeps the swimming speed.
         s.Land();
+        Engine.Press(KeyCode.RightArrow);
+        Engine.Press(KeyCode.Z);
+        Engine.Frame();
+        Engine.Release(KeyCode.Z);
+        Engine.Frame();
+        Engine.Release(KeyCode.RightArrow);
+        Assert.Equal(s.Controller.moveVelocitySwimSlow, Play.Body(s.Player).velocity.x);
+        Engine.Frame();
+
         s.Player.transform.position = new Vector3(240f, GameScene.GroundY, 0f);
         s.Touch(s.BonusExit);
         Engine.Press(KeyCode.DownArrow);
