@@ -80,7 +80,7 @@ public class PlayerController : MonoBehaviour {
     private bool growingUp = false;
     private bool isProtected = false;
     private bool isProtectedByStar = false;
-    private bool swimAnimationinished = true;
+    private bool swimAnimationFinished = true;
     private ArraySprite2D[] currentFrameArray;
     private int currentFrameIndex = 0;
 
@@ -320,9 +320,9 @@ public class PlayerController : MonoBehaviour {
     {
         if (!isDead)
         {
-            swimAnimationinished = false; 
+            swimAnimationFinished = false; 
             // Each pass shows the swim frames once at the slow speed and then restarts itself
-            // while still airborne. swimAnimationinished guards SetJumpFrame so that only one
+            // while still airborne. swimAnimationFinished guards SetJumpFrame so that only one
             // chain runs at a time.
             for (int i = 0; i < swimFrames[0].array.Length; i++)
             {
@@ -332,7 +332,7 @@ public class PlayerController : MonoBehaviour {
                 }
                 yield return new WaitForSeconds(animationSpeedSlow);
             }
-            swimAnimationinished = true;
+            swimAnimationFinished = true;
             if (feetContact == 0 && !isDead)
             {
                 StartCoroutine(SwimAnimation());
@@ -711,7 +711,7 @@ public class PlayerController : MonoBehaviour {
         {
             if (isSwimming)
             {
-                if (swimAnimationinished)
+                if (swimAnimationFinished)
                 {
                     StartCoroutine(SwimAnimation());
                 }
