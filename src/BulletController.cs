@@ -48,7 +48,7 @@ public class BulletController : MonoBehaviour
             }
             else
             {
-                initVelocity = -1*velocity;
+                initVelocity = -velocity;
             }
         }
         else

@@ -31,9 +31,8 @@ public class CameraFollowPlayer : MonoBehaviour
 		// Width is aspect times twice the orthographic size; a size of 5 gives about 17.27 units.
 		screenWidth = aspect * orthographicSize *2f;
         GameManager.Instance.cameraWidth = screenWidth;
-        var V3 = new Vector3 (screenWidth/2f,transform.position.y,transform.position.z);
         // The camera starts with its left edge at x 0, which is the same value as mapBoundsMin.
-        transform.position = V3;
+        transform.position = new Vector3 (screenWidth/2f,transform.position.y,transform.position.z);
         GameManager.Instance.mapBoundsMin = 0f;
         lastXPos = transform.position.x;
     }

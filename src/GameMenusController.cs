@@ -294,13 +294,13 @@ public class GameMenusController : MonoBehaviour
         if (coins < 500)
         {
             //default
-            factor = (float)GameManager.Instance.coins / (float)500;
+            factor = (float)GameManager.Instance.coins / 500;
         }
 
         else
         {
             //from current lvl
-            factor = (float)GameManager.Instance.coins / (float)coins;
+            factor = (float)GameManager.Instance.coins / coins;
         }
         if (factor < 0f)
         {
@@ -331,13 +331,13 @@ public class GameMenusController : MonoBehaviour
         if (PrevScore < 2000)
         {
             //default
-            factor = (float)GameManager.Instance.score / (float)2000;
+            factor = (float)GameManager.Instance.score / 2000;
         }
 
         else
         {
             //from current lvl
-            factor = (float)GameManager.Instance.score / (float)PrevScore;
+            factor = (float)GameManager.Instance.score / PrevScore;
         }
         if (factor < 0f)
         {

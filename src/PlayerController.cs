@@ -871,7 +871,6 @@ public class PlayerController : MonoBehaviour {
             yield return new WaitForSeconds(0.8f);
 
             coll.isTrigger = true;
-            var dir = isFlipped() ? -1 : 1;
            rigid.bodyType = RigidbodyType2D.Dynamic;
 
             rigid.AddForce(new Vector2(0, 10f),ForceMode2D.Impulse);
@@ -1343,7 +1342,7 @@ public class PlayerController : MonoBehaviour {
             Playermap.GetComponent<RectTransform>().anchoredPosition = this.transform.localPosition;
         } else if (GameObject.FindGameObjectWithTag("playermap") != null)
         {
-            Playermap = GameObject.FindGameObjectWithTag("playermap").gameObject;
+            Playermap = GameObject.FindGameObjectWithTag("playermap");
         }
 
         // Input is ignored while paused, but the minimap marker above still updates.
