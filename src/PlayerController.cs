@@ -1837,8 +1837,8 @@ public class PlayerController : MonoBehaviour {
             {
                 GameManager.Instance.MusicManager.MuteMusic(true);
                 GameManager.Instance.MusicManager.PlayFlagDownSound();
-                // This reduces to player y minus flag y minus 3, i.e. the height of the player
-                // above a point 3 below the flag origin. The bands above 8.5, 7, 5.5 and 4 give
+                // This reduces to player y minus flag y plus 7, i.e. the height of the player
+                // above a point 7 below the flag origin. The bands above 8.5, 7, 5.5 and 4 give
                 // 2500 down to 1000 points; anything else gives 500.
                 float heightPos = transform.position.y - (other.transform.position.y - 7 + 10) + 10;
 
